@@ -222,6 +222,15 @@ namespace de.norroTro.health.modular
 		}
 
 		/// <summary>
+		/// Gives back the wrapper's reference to its native object once; a second call gives back nothing.
+		/// </summary>
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
+		/// <summary>
 		/// Dispose(true) releases the native object first. After that no finalizer needs to run, so
 		/// SuppressFinalize follows.
 		/// </summary>
@@ -275,6 +284,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -321,6 +336,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -354,6 +375,18 @@ namespace de.norroTro.health.modular
 	{
 		protected HealthTrustCenter m_Current;
 		protected bool m_bResetEnumerator;
+		/// <summary>
+		/// Index of the next item of the collection to look at.
+		/// </summary>
+		protected int m_nIndex;
+
+		/// <summary>
+		/// The enumerator takes its own reference to the collection, which its Dispose gives back.
+		/// </summary>
+		internal unsafe HealthTrustCenterEnumeratorBase(I2HealthTrustCenters* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+			Module1.HL_AddRef(m_ip2Wrapped);
+		}
 
 		public virtual object Current
 		{
@@ -396,6 +429,33 @@ namespace de.norroTro.health.modular
 	public partial class FilteredHealthTrustCenterEnumerator : HealthTrustCenterEnumeratorBase
 	{
 		private unsafe I2String* m_EnumerationFilter;
+
+		/// <summary>
+		/// Yields the trust centers whose name starts with the filter's text, or all of them for a null filter. The enumerator takes its own
+		/// reference to the filter, which teardown gives back.
+		/// </summary>
+		internal unsafe FilteredHealthTrustCenterEnumerator(I2HealthTrustCenters* a_IP2Wrap, I2String* a_pFilter) : base(a_IP2Wrap)
+		{
+			m_EnumerationFilter = a_pFilter;
+			if (a_pFilter != null)
+			{
+				Module1.HL_AddRef(a_pFilter);
+			}
+		}
+
+		public override unsafe bool MoveNext()
+		{
+			string sFilter = Module1.Text(m_EnumerationFilter);
+			void* pItem = Module1.NextItem(m_ip2Wrapped, ref m_nIndex, ref m_bResetEnumerator, sName => sFilter == null || sName.StartsWith(sFilter, StringComparison.Ordinal));
+			m_Current = pItem == null ? null : new HealthTrustCenter((I2HealthTrustCenter*)pItem);
+			return m_Current != null;
+		}
+
+		private unsafe void teardown()
+		{
+			Module1.Release(m_EnumerationFilter);
+			m_EnumerationFilter = null;
+		}
 
 		protected override void Dispose(bool disposing)
 		{
@@ -461,6 +521,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -507,6 +573,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -540,6 +612,12 @@ namespace de.norroTro.health.modular
 	{
 		protected HealthPrivateUserKey m_Current;
 		protected bool m_bResetEnumerator;
+		protected int m_nIndex;
+
+		internal unsafe HealthPrivateUserKeyEnumeratorBase(I2HealthPrivateUserKeys* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+			Module1.HL_AddRef(m_ip2Wrapped);
+		}
 
 		public virtual object Current
 		{
@@ -573,6 +651,33 @@ namespace de.norroTro.health.modular
 	public partial class FilteredHealthPrivateUserKeyEnumerator : HealthPrivateUserKeyEnumeratorBase
 	{
 		private unsafe I2String* m_EnumerationFilter;
+
+		/// <summary>
+		/// Yields the keys whose number is the filter's text, or all of them for a null filter. The enumerator takes its own
+		/// reference to the filter, which teardown gives back.
+		/// </summary>
+		internal unsafe FilteredHealthPrivateUserKeyEnumerator(I2HealthPrivateUserKeys* a_IP2Wrap, I2String* a_pFilter) : base(a_IP2Wrap)
+		{
+			m_EnumerationFilter = a_pFilter;
+			if (a_pFilter != null)
+			{
+				Module1.HL_AddRef(a_pFilter);
+			}
+		}
+
+		public override unsafe bool MoveNext()
+		{
+			string sFilter = Module1.Text(m_EnumerationFilter);
+			void* pItem = Module1.NextItem(m_ip2Wrapped, ref m_nIndex, ref m_bResetEnumerator, sNumber => sFilter == null || sNumber == sFilter);
+			m_Current = pItem == null ? null : new HealthPrivateUserKey((I2HealthPrivateUserKey*)pItem);
+			return m_Current != null;
+		}
+
+		private unsafe void teardown()
+		{
+			Module1.Release(m_EnumerationFilter);
+			m_EnumerationFilter = null;
+		}
 
 		protected override void Dispose(bool disposing)
 		{
@@ -636,6 +741,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -662,6 +773,12 @@ namespace de.norroTro.health.modular
 	{
 		protected HealthCertificate m_Current;
 		protected bool m_bResetEnumerator;
+		protected int m_nIndex;
+
+		internal unsafe HealthCertificateEnumeratorBase(I2HealthCertificates* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+			Module1.HL_AddRef(m_ip2Wrapped);
+		}
 
 		public virtual object Current
 		{
@@ -689,6 +806,23 @@ namespace de.norroTro.health.modular
 		public virtual void Reset()
 		{
 			m_bResetEnumerator = true;
+		}
+	}
+
+	/// <summary>
+	/// Yields a HealthCertificate for each certificate of the collection, in order.
+	/// </summary>
+	public class HealthCertificatesEnumerator : HealthCertificateEnumeratorBase
+	{
+		internal unsafe HealthCertificatesEnumerator(I2HealthCertificates* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+		}
+
+		public override unsafe bool MoveNext()
+		{
+			void* pItem = Module1.NextItem(m_ip2Wrapped, ref m_nIndex, ref m_bResetEnumerator, null);
+			m_Current = pItem == null ? null : new HealthCertificate((I2HealthCertificate*)pItem);
+			return m_Current != null;
 		}
 	}
 
@@ -722,6 +856,12 @@ namespace de.norroTro.health.modular
 		protected virtual void Dispose(bool disposing)
 		{
 			ReleaseWrapped();
+		}
+
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
 		}
 
 		public void Dispose()
@@ -770,6 +910,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -814,6 +960,12 @@ namespace de.norroTro.health.modular
 		protected virtual void Dispose(bool disposing)
 		{
 			ReleaseWrapped();
+		}
+
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
 		}
 
 		public void Dispose()
@@ -862,6 +1014,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -908,6 +1066,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -935,6 +1099,12 @@ namespace de.norroTro.health.modular
 	{
 		protected string m_Current;
 		protected bool m_bResetEnumerator;
+		protected int m_nIndex;
+
+		internal unsafe HealthAnalyzerInfoEnumeratorBase(I2HealthAnalyzerInfo* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+			Module1.HL_AddRef(m_ip2Wrapped);
+		}
 
 		/// <summary>
 		/// Current has the same rules as the other enumerators, but m_Current here is a managed
@@ -964,6 +1134,24 @@ namespace de.norroTro.health.modular
 		public virtual void Reset()
 		{
 			m_bResetEnumerator = true;
+		}
+	}
+
+	/// <summary>
+	/// Yields each analyzer info line as a string, in order.
+	/// </summary>
+	public class HealthAnalyzerInfoEnumerator : HealthAnalyzerInfoEnumeratorBase
+	{
+		internal unsafe HealthAnalyzerInfoEnumerator(I2HealthAnalyzerInfo* a_IP2Wrap) : base(a_IP2Wrap)
+		{
+		}
+
+		public override unsafe bool MoveNext()
+		{
+			void* pItem = Module1.NextItem(m_ip2Wrapped, ref m_nIndex, ref m_bResetEnumerator, null);
+			m_Current = Module1.Text(pItem);
+			Module1.Release(pItem);
+			return m_Current != null;
 		}
 	}
 
@@ -1001,6 +1189,12 @@ namespace de.norroTro.health.modular
 		protected virtual void Dispose(bool disposing)
 		{
 			ReleaseWrapped();
+		}
+
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
 		}
 
 		public void Dispose()
@@ -1045,6 +1239,12 @@ namespace de.norroTro.health.modular
 			ReleaseWrapped();
 		}
 
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
+		}
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -1085,6 +1285,12 @@ namespace de.norroTro.health.modular
 		protected virtual void Dispose(bool disposing)
 		{
 			ReleaseWrapped();
+		}
+
+		internal unsafe void ReleaseWrapped()
+		{
+			Module1.Release(m_ip2Wrapped);
+			m_ip2Wrapped = null;
 		}
 
 		public void Dispose()
