@@ -9,37 +9,6 @@ using Xunit;
 
 namespace asHealthModularNet.Tests
 {
-	/// <summary>
-	/// Plays the native side through the stand-in: hands out objects with a text, and collections of them.
-	/// </summary>
-	internal static unsafe class NativeSide
-	{
-		[DllImport("asHealthLogic")]
-		private static extern void* HL_Create(char* a_pText);
-
-		[DllImport("asHealthLogic")]
-		private static extern void HL_Add(void* a_pCollection, void* a_pItem);
-
-		internal static void* Create(string a_sText)
-		{
-			char* pText;
-			using (new UnicodeStringMarshaler(&pText, a_sText))
-			{
-				return HL_Create(pText);
-			}
-		}
-
-		internal static void* Collection(params string[] a_Texts)
-		{
-			void* pCollection = HL_Create(null);
-			foreach (string sText in a_Texts)
-			{
-				HL_Add(pCollection, Create(sText));
-			}
-			return pCollection;
-		}
-	}
-
 	public unsafe class EnumerationTests
 	{
 		/// <summary>
