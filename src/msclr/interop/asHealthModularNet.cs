@@ -375,6 +375,7 @@ namespace de.norroTro.health.modular
 	{
 		protected HealthTrustCenter m_Current;
 		protected bool m_bResetEnumerator;
+
 		/// <summary>
 		/// Index of the next item of the collection to look at.
 		/// </summary>
@@ -431,8 +432,8 @@ namespace de.norroTro.health.modular
 		private unsafe I2String* m_EnumerationFilter;
 
 		/// <summary>
-		/// Yields the trust centers whose name starts with the filter's text, or all of them for a null filter. The enumerator takes its own
-		/// reference to the filter, which teardown gives back.
+		/// Yields the trust centers whose name starts with the filter's text, or all of them for a null
+		/// filter. The enumerator takes its own reference to the filter, which teardown gives back.
 		/// </summary>
 		internal unsafe FilteredHealthTrustCenterEnumerator(I2HealthTrustCenters* a_IP2Wrap, I2String* a_pFilter) : base(a_IP2Wrap)
 		{
@@ -653,8 +654,8 @@ namespace de.norroTro.health.modular
 		private unsafe I2String* m_EnumerationFilter;
 
 		/// <summary>
-		/// Yields the keys whose number is the filter's text, or all of them for a null filter. The enumerator takes its own
-		/// reference to the filter, which teardown gives back.
+		/// Yields the keys whose number is the filter's text, or all of them for a null filter. The
+		/// enumerator takes its own reference to the filter, which teardown gives back.
 		/// </summary>
 		internal unsafe FilteredHealthPrivateUserKeyEnumerator(I2HealthPrivateUserKeys* a_IP2Wrap, I2String* a_pFilter) : base(a_IP2Wrap)
 		{
