@@ -169,5 +169,20 @@ namespace asHealthModularNet.Tests
 				Assert.True(pText == null);
 			}
 		}
+
+		[Fact]
+		public void MarshalContextAndStringMarshalerFreeTheStringOnceWhenDisposedTwice()
+		{
+			char* pText;
+			UnicodeStringMarshaler marshaler = new UnicodeStringMarshaler(&pText, "DKTIG");
+			marshal_context context = new marshal_context();
+			context._clean_up_list.AddLast(marshaler);
+			using (context)
+			{
+				context.Dispose();
+			}
+			Assert.Empty(context._clean_up_list);
+			marshaler.Dispose();
+		}
 	}
 }

@@ -27,8 +27,8 @@ namespace msclr.interop
 		}
 
 		/// <summary>
-		/// Items are disposed in list order. Entries that are not IDisposable are skipped and stay
-		/// in the list.
+		/// Items are disposed in list order, entries that are not IDisposable skipped. The list is then
+		/// emptied, so a second Dispose disposes nothing again.
 		/// </summary>
 		private void DisposeCleanUpList()
 		{
@@ -40,6 +40,7 @@ namespace msclr.interop
 					disposable.Dispose();
 				}
 			}
+			_clean_up_list.Clear();
 		}
 
 		/// <summary>
@@ -72,6 +73,7 @@ namespace msclr.interop
 		private unsafe void FreePointer()
 		{
 			Module1.FreeNativeMemory((void*)_ptr);
+			_ptr = null;
 		}
 
 		/// <summary>
@@ -114,6 +116,7 @@ namespace msclr.interop
 			if (_ip != IntPtr.Zero)
 			{
 				Marshal.FreeHGlobal(_ip);
+				_ip = IntPtr.Zero;
 			}
 		}
 
