@@ -71,7 +71,7 @@ internal static class Module1
 	/// When a_bRelease is set, frees the buffer's heap characters; the buffer is then inline, with capacity
 	/// 15 and length a_nNewLength, zero-terminated.
 	/// </summary>
-	internal unsafe static void wm(NativeBuffer* a_pTarget, bool a_bRelease, uint a_nNewLength)
+	internal unsafe static void ResetBuffer(NativeBuffer* a_pTarget, bool a_bRelease, uint a_nNewLength)
 	{
 		if (a_bRelease && *(uint*)((byte*)a_pTarget + 20) >= 16)
 		{
@@ -86,7 +86,7 @@ internal static class Module1
 	/// Copies at most a_nCount characters of the source, from a_nOffset on, into the target, on the heap
 	/// when there are more than 15, zero-terminated and with its length set.
 	/// </summary>
-	internal unsafe static void wk(NativeBuffer* a_pTarget, NativeBuffer* a_pSource, uint a_nOffset, uint a_nCount)
+	internal unsafe static void CopyBuffer(NativeBuffer* a_pTarget, NativeBuffer* a_pSource, uint a_nOffset, uint a_nCount)
 	{
 		uint nLength = Math.Min(a_nCount, *(uint*)((byte*)a_pSource + 16) - a_nOffset);
 		sbyte* pChars = (sbyte*)a_pTarget;

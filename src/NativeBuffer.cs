@@ -11,14 +11,14 @@ internal struct NativeBuffer {
         *(int*)((byte*)target + 20) = 0;
         // Both words at offsets 16 and 20 are zeroed before any call, so the first call sees a
         // defined state rather than stack garbage.
-        Module1.wm(target, false, 0u);
+        Module1.ResetBuffer(target, false, 0u);
         // Copies the source into the target; the final argument is the maximum unsigned value, so
         // no length limit is applied.
-        Module1.wk(target, source, 0u, uint.MaxValue);
+        Module1.CopyBuffer(target, source, 0u, uint.MaxValue);
     }
 
     [SpecialName]
     public unsafe static void Destruct(NativeBuffer* target) {
-        Module1.wm(target, true, 0u);
+        Module1.ResetBuffer(target, true, 0u);
     }
 }
