@@ -53,11 +53,6 @@ internal static class Module1
 		}
 	}
 
-	internal unsafe static void FreeNativeMemory(void* a_pMemory)
-	{
-		NativeMemory.Free(a_pMemory);
-	}
-
 	/// <summary>
 	/// Gives the characters of a NativeBuffer: inline in its first 16 bytes while the capacity at offset 20
 	/// is below 16, else on the native heap behind the pointer in its first 8 bytes.
@@ -75,7 +70,7 @@ internal static class Module1
 	{
 		if (a_bRelease && *(uint*)((byte*)a_pTarget + 20) >= 16)
 		{
-			FreeNativeMemory(*(void**)a_pTarget);
+			NativeMemory.Free(*(void**)a_pTarget);
 		}
 		*(uint*)((byte*)a_pTarget + 20) = 15u;
 		*(uint*)((byte*)a_pTarget + 16) = a_nNewLength;

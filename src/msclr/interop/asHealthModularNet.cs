@@ -71,7 +71,7 @@ namespace msclr.interop
 
 		private unsafe void FreePointer()
 		{
-			Module1.FreeNativeMemory((void*)_ptr);
+			NativeMemory.Free(_ptr);
 			_ptr = null;
 		}
 
