@@ -135,7 +135,7 @@ internal static class Module1
 	/// </summary>
 	internal unsafe static string Text(void* a_pObject)
 	{
-		return a_pObject == null ? null : new string((char*)HL_Text(a_pObject));
+		return a_pObject == null ? null : new string(HL_Text(a_pObject));
 	}
 
 	[DllImport(HealthLogic)]
@@ -151,5 +151,5 @@ internal static class Module1
 	internal unsafe static extern void* HL_Item(void* a_pCollection, int a_nIndex);
 
 	[DllImport(HealthLogic)]
-	internal unsafe static extern ushort* HL_Text(void* a_pObject);
+	internal unsafe static extern char* HL_Text(void* a_pObject);
 }

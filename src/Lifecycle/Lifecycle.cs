@@ -67,10 +67,7 @@ namespace Lifecycle {
                         eventHandler(source, arguments);
                     }
                 } finally {
-                    IDisposable disposable = enumerator as IDisposable;
-                    if (disposable != null) {
-                        disposable.Dispose();
-                    }
+                    (enumerator as IDisposable)?.Dispose();
                 }
             } finally {
                 if (lockTaken) {

@@ -33,11 +33,7 @@ namespace msclr.interop
 		{
 			foreach (object item in _clean_up_list)
 			{
-				IDisposable disposable = item as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
+				(item as IDisposable)?.Dispose();
 			}
 			_clean_up_list.Clear();
 		}
